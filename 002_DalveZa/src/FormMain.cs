@@ -1,0 +1,460 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using System.Net;
+using System.Xml.Serialization;
+using System.IO;
+using System.Diagnostics;
+using System.Reflection;
+
+
+namespace DalveZa
+{
+    public partial class FormMain : Form
+    {
+        private const int CP_NOCLOSE_BUTTON = 0x200;
+        System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
+        WebClient webClient;
+        public void SetLabel(Label label, string text)
+        {
+            if (label.InvokeRequired)
+            {
+                SetLabelCallback d = new SetLabelCallback(SetLabel);
+                label.Invoke(d, new object[] { label, text });
+            }
+            else
+            {
+                label.Text = text;
+                label.Refresh();
+                this.Invalidate();
+            }
+        }
+        
+        private delegate void SetLabelCallback(Label label, string text);
+        
+        private bool called = true;
+
+        private bool downComplete = false;
+        private bool bProcessing = false;
+
+        private string tempDownloadFolder = "";
+        private string processToEnd = "BelleTia";
+        private string downloadFile = "";
+        private string URL = "";
+        private string destinationFolder = "";
+        private string updateFolder = Application.StartupPath + "\\updates\\";
+        private string postProcessFile = "";
+        private string postProcessCommand = "";
+
+        static configuration _conf;
+
+        public FormMain()
+        {
+            InitializeComponent();
+        }
+
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                cp.ClassStyle = cp.ClassStyle | CP_NOCLOSE_BUTTON;
+                return cp;
+            }
+        }
+        
+        private void FormMain_Load(object sender, EventArgs e)
+        {
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork -= new DoWorkEventHandler(backgroundWorker);
+            worker.DoWork += new DoWorkEventHandler(backgroundWorker);
+            worker.WorkerSupportsCancellation = true;
+            worker.RunWorkerAsync();
+        }
+
+        public void DownloadFile(string urlAddress, string location)
+        {
+            using (webClient = new WebClient())
+            {
+                webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(Completed);
+                webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
+                    Uri URL = urlAddress.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                        ? new Uri(urlAddress)
+                        : new Uri("http://" + urlAddress);
+                    sw.Start();
+                    try
+                    {
+                        webClient.DownloadFileAsync(URL, location);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                    }
+            }
+        }
+
+        private void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        {
+            progBar.Value = e.ProgressPercentage;
+            this.Text = "Updater " + e.ProgressPercentage.ToString() + "%";
+            SetLabel(line1, String.Format("{0} MB's / {1} MB's",
+                ((double)e.BytesReceived / 1024 / 1024).ToString("0.00"),
+                ((double)e.TotalBytesToReceive / 1024 / 1024).ToString("0.00")));
+        }
+        
+        private void Completed(object sender, AsyncCompletedEventArgs e)
+        {
+            sw.Reset();
+            if (e.Cancelled == true)
+            {
+
+            }
+            else
+            {
+                SetLabel(line2, "Download complete.");
+                downComplete = true;
+                this.Text = "Updater";
+            }
+        }
+
+        private bool MoveFiles(string filestring)
+        {
+            if (filestring.Length > 5)
+            {
+                string[] filesplit = filestring.Split('-');
+                for (int m = 0; m < filesplit.Count() - 1; m++)
+                {
+                    string[] splitfile = filesplit[m].Split(',');
+                    for (int c = 0; c < splitfile.Count() - 1; c++)
+                    {
+                        //Download files
+                        URL = "http://updates.example/files/";
+                        downloadFile = splitfile[c].ToString();
+
+                        //delete origional
+                        SetLabel(line1, "Please Wait...");
+                        SetLabel(line2, "Deleting " + splitfile[c].ToString());
+                        for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                        {
+                            System.Threading.Thread.Sleep(100);
+                            System.Windows.Forms.Application.DoEvents();
+                        }
+
+                        if (System.IO.File.Exists(splitfile[c + 1].ToString()))
+                        {
+                            System.IO.File.Delete(splitfile[c + 1].ToString());
+                        }
+
+                        SetLabel(line2, "Removed " + splitfile[c + 1].ToString());
+                        for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                        {
+                            System.Threading.Thread.Sleep(100);
+                            System.Windows.Forms.Application.DoEvents();
+                        }
+
+                        //download replacement
+                        downComplete = false;
+                        SetLabel(line2, "Downloading " + splitfile[c].ToString());
+                        DownloadFile(URL + downloadFile, tempDownloadFolder + splitfile[c].ToString());
+                        while (downComplete == false)
+                        {
+                            System.Threading.Thread.Sleep(100);
+                            System.Windows.Forms.Application.DoEvents();
+                        }
+
+                        for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                        {
+                            System.Threading.Thread.Sleep(100);
+                            System.Windows.Forms.Application.DoEvents();
+                        }
+
+                        SetLabel(line2, "Replaced " + splitfile[c + 1].ToString());
+                        System.IO.File.Copy(tempDownloadFolder + splitfile[c], splitfile[c + 1].ToString(), true);
+                        for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                        {
+                            System.Threading.Thread.Sleep(100);
+                            System.Windows.Forms.Application.DoEvents();
+                        }
+
+                        if (System.IO.File.Exists(tempDownloadFolder + splitfile[c].ToString()))
+                        {
+                            System.IO.File.Delete(tempDownloadFolder + splitfile[c].ToString());
+                        }
+                    }
+                }
+            }
+            return true;
+        }
+
+        private bool checkUpdate()
+        {
+            string version = "";
+
+            //====================================== GET VERSION CHECK FILE ==================
+
+            downComplete = false;
+            URL = "http://updates.example/";
+            downloadFile = "update.xml";
+            string ddf = tempDownloadFolder + downloadFile;
+
+            SetLabel(line1, "Please Wait...");
+            SetLabel(line2, "Checking for update...");
+            for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+            {
+                System.Threading.Thread.Sleep(100);
+                System.Windows.Forms.Application.DoEvents();
+            }
+
+            try
+            {
+                DownloadFile(URL + downloadFile, ddf);
+
+                //Now wait until downloading complete
+                while (downComplete == false)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                progBar.Value = 0;
+                //=============================================================================
+                bProcessing = true;
+
+                SetLabel(line2, "Processing...");
+                SetLabel(line1, "");
+                for (int sleepCount = 0; sleepCount < 20; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                LoadList(ddf);
+
+                //Now wait until processing complete
+                while (bProcessing == true)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                string versionPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\";
+                using (StreamReader sr = new StreamReader(versionPath + "version.txt"))
+                {
+                    version = sr.ReadToEnd();
+                    version = version.Replace(Environment.NewLine, "");
+                }
+            }
+            catch (Exception ex)
+            {
+                SetLabel(line2, "Error reading version text file, try again later.");
+                for (int sleepCount = 0; sleepCount < 30; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                this.Close();
+                return false;
+            }
+
+            //======================================== Check to see if already current version
+            if (_conf.version.ToString() == version.ToString())
+            {
+                SetLabel(line2, "Running the current version of BelleTia");
+                SetLabel(line1, "");
+                for (int sleepCount = 0; sleepCount < 30; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                this.Close();
+                return false;
+            }
+            //=============================================================================
+
+            for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+            {
+                System.Threading.Thread.Sleep(100);
+                System.Windows.Forms.Application.DoEvents();
+            }
+
+            TopMost = false;
+            DialogResult dialogResult = MessageBox.Show("There is an update to Version " + _conf.version + " available, would you like to update now?", "Upgrade Available", MessageBoxButtons.YesNo);
+            if (dialogResult == DialogResult.Yes)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+
+        private void preDownload()
+        {
+            if (!Directory.Exists(updateFolder))
+            {
+                Directory.CreateDirectory(updateFolder);
+            }
+
+            //=============================================================================
+            tempDownloadFolder = updateFolder + System.DateTime.Now.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "\\";
+
+            if (Directory.Exists(tempDownloadFolder))
+            {
+                Directory.Delete(tempDownloadFolder, true);
+            }
+            Directory.CreateDirectory(tempDownloadFolder);
+            //=============================================================================
+        }
+        
+        private void backgroundWorker(object sender, DoWorkEventArgs e)
+        {
+            preDownload();
+            
+            //==========================================================
+
+            if (checkUpdate() == false)
+            {
+                called = false;
+                for (int sleepCount = 0; sleepCount < 20; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                this.Close();
+                return;
+            }
+
+            //==========================================================
+            SetLabel(line2, "Closing " + processToEnd + "...");
+
+            try
+            {
+
+                Program.SendMess();
+
+                for (int sleepCount = 0; sleepCount < 2; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+                Process[] processes = Process.GetProcessesByName("WatchDog");
+                foreach (Process process in processes)
+                {
+                    SetLabel(line2, "Closing WatchDog...");
+                    process.Kill();
+                }
+
+                for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+
+                Process[] processesd = Process.GetProcessesByName("BelleTia");
+                foreach (Process process in processesd)
+                {
+                    SetLabel(line2, "Closing BelleTia...");
+                    process.Kill();
+                }
+
+                for (int sleepCount = 0; sleepCount < 10; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+
+
+            }
+            catch (System.Exception)
+            {
+
+            }
+
+            SetLabel(line1, "");
+            //Move directory
+            SetLabel(line2, "Moving files...");
+            System.Threading.Thread.Sleep(1000);
+            MoveFiles(_conf.files);
+
+            //Clean Up
+            System.Threading.Thread.Sleep(100);
+            progBar.Value = 0;
+            SetLabel(line1, "");
+            SetLabel(line2, "Cleaning up...");
+            System.Threading.Thread.Sleep(1000);
+
+            //Restart
+            SetLabel(line2, "Restarting...");
+            System.Threading.Thread.Sleep(1000);
+            reStart();
+
+            //Close window
+            this.Close();
+        }
+
+        private void reStart()
+        {
+            System.Diagnostics.Process.Start("BelleTia.exe");
+            for (int sleepCount = 0; sleepCount < 20; sleepCount++)
+            {
+                System.Threading.Thread.Sleep(10);
+                System.Windows.Forms.Application.DoEvents();
+            }
+        }
+
+        private void LoadList(string path)
+        {
+            try
+            {
+                XmlSerializer _xmlSerializer = new XmlSerializer(typeof(configuration));
+                using (FileStream streamFile = new FileStream(path, FileMode.Open))
+                {
+                    try
+                    {
+                        using (TextReader txtStream = new StreamReader(streamFile))
+                        {
+                            streamFile.Position = 0;
+                            _conf = (configuration)_xmlSerializer.Deserialize(txtStream);
+                            txtStream.Close();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                    }
+                    streamFile.Close();
+                }
+
+                bProcessing = false;
+            }
+            catch (Exception ex)
+            {
+                bProcessing = false;
+                SetLabel(line1, "Error reading version text file, try again later.");
+                for (int sleepCount = 0; sleepCount < 30; sleepCount++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Application.DoEvents();
+                }
+                this.Close();
+            }
+        }
+
+        private void label1_Paint(object sender, PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, this.Text.ToString(), this.Font, this.ClientRectangle,
+            this.ForeColor);
+        }
+    }
+}
