@@ -26,11 +26,15 @@ namespace BelleTia
         public bool Selected { get { return bSelect; } }
 
         /// <summary>
-        /// Opens the clip in the system's default player.
+        /// Opens the clip in the system's default player; on Linux that is reached through
+        /// xdg-open, since Mono's shell execute does not open documents.
         /// </summary>
         public void PlayMedia(int mode)
         {
-            Process.Start(FileName);
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + FileName + "\"");
+            else
+                Process.Start(FileName);
         }
     }
 }

@@ -267,9 +267,9 @@ namespace BelleTia {
 
                                             Configure_Upload dlg = new Configure_Upload();
 
-                                            // Keeps only the part after the last backslash, so
-                                            // "C:\clips\a.mp4" becomes "a.mp4".
-                                            string[] args = FileName.Split('\\');
+                                            // Keeps only the part after the last backslash or
+                                            // slash, so "C:\clips\a.mp4" becomes "a.mp4".
+                                            string[] args = FileName.Split('\\', '/');
 
                                             fileName = args[args.Length - 1];
                                             dlg._mFileName = fileName;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 
 namespace BelleTia
@@ -8,7 +9,7 @@ namespace BelleTia
         /// <summary>
         /// The program's folder, ending in a separator.
         /// </summary>
-        public static string AppPath = AppDomain.CurrentDomain.BaseDirectory;
+        public static string AppPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
         /// <summary>
         /// The main entry point for the application.

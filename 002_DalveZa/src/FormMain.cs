@@ -113,6 +113,9 @@ namespace DalveZa
             }
             else
             {
+                // A failed download leaves no file behind, so reading it reports the error.
+                if (e.Error != null)
+                    File.Delete(tempDownloadFolder + downloadFile);
                 SetLabel(line2, "Download complete.");
                 downComplete = true;
                 this.Text = "Updater";
