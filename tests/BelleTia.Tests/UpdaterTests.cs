@@ -48,7 +48,7 @@ namespace BelleTia.Tests
         }
 
         /// <summary>Runs the updater until it closes; returns each text its status lines showed.</summary>
-        string Run(Dialogs dialogs, bool serverUp = true)
+        string Run(bool serverUp = true)
         {
             Process standin = serverUp ? Ui.Server("python3", "\"" + Ui.Root() + "/stubs/standin.py\" \"" + server + "\" " + port, port) : null;
             try
@@ -85,7 +85,7 @@ namespace BelleTia.Tests
             Offer("1.0");
             using (Dialogs dialogs = new Dialogs())
             {
-                Assert.Contains("Running the current version of BelleTia", Run(dialogs));
+                Assert.Contains("Running the current version of BelleTia", Run());
                 Assert.Empty(dialogs.Messages);
             }
             Assert.Equal("old notes", Installed("notes.txt"));
@@ -97,7 +97,7 @@ namespace BelleTia.Tests
             Offer("1.1");
             using (Dialogs dialogs = new Dialogs { Reply = DialogResult.Yes })
             {
-                Run(dialogs);
+                Run();
                 Assert.Equal(new[] { "There is an update to Version 1.1 available, would you like to update now?" }, dialogs.Messages);
             }
             Assert.Equal("1.1\n", Installed("version.txt"));
@@ -111,7 +111,7 @@ namespace BelleTia.Tests
             Offer("1.1");
             using (Dialogs dialogs = new Dialogs { Reply = DialogResult.No })
             {
-                Run(dialogs);
+                Run();
                 Assert.Single(dialogs.Messages);
             }
             Assert.Equal("1.0\n", Installed("version.txt"));
@@ -124,7 +124,7 @@ namespace BelleTia.Tests
         {
             using (Dialogs dialogs = new Dialogs())
             {
-                Assert.Contains("Error reading version text file, try again later.", Run(dialogs, false));
+                Assert.Contains("Error reading version text file, try again later.", Run(false));
                 Assert.Empty(dialogs.Messages);
             }
             Assert.Equal("1.0\n", Installed("version.txt"));
