@@ -76,8 +76,10 @@ namespace BelleTia {
                     thumb = Program.AppPath + "images\\notfound.jpg";
                 }
 
-                using (FileStream stream = File.Open(thumb, FileMode.Open, FileAccess.Read)) {
-                    preBox.Image = System.Drawing.Image.FromStream(stream);
+                // The copy keeps the picture once the stream is closed.
+                using (FileStream stream = File.Open(thumb, FileMode.Open, FileAccess.Read))
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream)) {
+                    preBox.Image = new Bitmap(image);
 
                     stream.Close();
                 }
@@ -95,10 +97,10 @@ namespace BelleTia {
                 preBox.Height = this.Height-8;
                 preBox.Width = 90;
 
-                // A missing key or value throws into the empty catch below, leaving b_Ftp false.
+                // A missing key throws into the empty catch below, leaving b_Ftp false.
                 rkAp = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\belletia", true);
                 string _Ftp = (string)rkAp.GetValue("DEFFTP_Tested");
-                if (_Ftp.ToString() == "yes") {
+                if (_Ftp == "yes") {
                     b_Ftp = true;
                 }
                 rkAp.Close();
@@ -206,13 +208,13 @@ namespace BelleTia {
                 // Clicks inside the Padding strips on the right or bottom edge are ignored.
                 if (mpos == MousePos.NoWhere) {
                     // Play hit area: x between Right+6 and Right+56, y between Height-35 and
-                    // Height-17.
+                    // Height-19.
                     int l = preBox.Right + 6;
                     int t = this.Height - 35;
                     if (e.Location.X > l) {
                         if (e.Location.X < l + 50) {
                             if (e.Location.Y > t) {
-                                if (e.Location.Y < t + 18) {
+                                if (e.Location.Y < t + 16) {
                                     preBox.PlayMedia(2);
                                 }
                             }
@@ -225,12 +227,13 @@ namespace BelleTia {
                         if (e.Location.X < l + 50) {
                             if (e.Location.Y > t) {
                                 if (e.Location.Y < t + 18) {
-                                    // The dialog starts with the full source path. The overwrite
-                                    // flag on File.Copy relies on the dialog having already asked
-                                    // before replacing an existing file.
+                                    // The dialog starts with the full source path; keeping it
+                                    // copies nothing. The overwrite flag on File.Copy relies on
+                                    // the dialog having already asked before replacing an
+                                    // existing file.
                                     saveFile.FileName = this.FileName;
                                     saveFile.Filter = "Video files (*.mp4)|*.mp4";
-                                    if (saveFile.ShowDialog() == DialogResult.OK) {
+                                    if (saveFile.ShowDialog() == DialogResult.OK && Path.GetFullPath(saveFile.FileName) != Path.GetFullPath(this.FileName)) {
                                         File.Copy(this.FileName, saveFile.FileName, true);
                                     }
                                 }
@@ -373,6 +376,7 @@ namespace BelleTia {
             }
             // The cast requires DEFFTP_Port to be stored as a DWORD. A missing value throws here.
             int port = (int)rkAp.GetValue("DEFFTP_Port");
+            rkAp.Close();
 
 
 

@@ -110,8 +110,8 @@ namespace BelleTia
             // The band's height is always forced back to 32.
             this.Height = 32;
             // The icons are laid out right to left, 29 px apart (23 px wide plus a 6 px gap). At
-            // Left 0 and width 634: Record 598, Alert 569, Motion 540, Mail 511, Ftp 482, SMS 453.
-            picRecord.Left = this.Right - 36;
+            // width 634: Record 598, Alert 569, Motion 540, Mail 511, Ftp 482, SMS 453.
+            picRecord.Left = this.Width - 36;
             picAlert.Left = picRecord.Left - 29;
             picMotion.Left = picAlert.Left - 29;
             picMail.Left = picMotion.Left - 29;

@@ -152,7 +152,7 @@ namespace BelleTia
 					// row is inserted only when the trimmed texts differ from the newest row.
 					current = item.Substring(0, length-6);
 
-					string strTemp = listLog.Items[0].ToString();
+					string strTemp = listLog.Items[0].SubItems[1].Text;
 					if (strTemp.Length > 0)
 						length = strTemp.Length;
 					prev = strTemp.Substring(0, length-6);
@@ -238,6 +238,7 @@ namespace BelleTia
 			{
 				largeLine += "<tr>\n";
 				largeLine += "<td>\n";
+				int rowStart = largeLine.Length;
 				newGreen = item.ToString().IndexOf("Alert");
 					if (newGreen > -1)
 						largeLine += "<font color=\"red\">\n";
@@ -267,6 +268,8 @@ namespace BelleTia
 				newGreen = item.ToString().IndexOf("Disabled");
 					if (newGreen > -1)
 						largeLine += "<font color=\"gray\">\n";
+				// How many font tags this row opened, to close each after its text.
+				int fonts = largeLine.Substring(rowStart).Split(new string[] { "<font" }, StringSplitOptions.None).Length - 1;
 
 				// Rows without a third subitem throw on SubItems[2], and the catch then writes
 				// them without a time.
@@ -288,7 +291,7 @@ namespace BelleTia
 						"\n";
 				}
 				
-				if (newGreen > -1)
+				for (; fonts > 0; fonts--)
 					largeLine += "</font>\n";
 
 				largeLine += "</td>\n";
@@ -308,6 +311,7 @@ namespace BelleTia
 		/// </summary>
 		private void itemUpDown_ValueChanged(object sender, System.EventArgs e)
 		{
+			logCount = (int)itemUpDown.Value;
 			rkApp = Registry.CurrentUser.OpenSubKey("Software\\belletia", true);
 			rkApp.SetValue("LogCount", itemUpDown.Value, RegistryValueKind.DWord);
 			rkApp.Close();

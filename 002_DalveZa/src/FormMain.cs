@@ -37,6 +37,7 @@ namespace DalveZa
         private bool called = true;
 
         private bool downComplete = false;
+        private bool downFailed = false;
         private bool bProcessing = false;
 
         private string tempDownloadFolder = "";
@@ -80,9 +81,9 @@ namespace DalveZa
             {
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(Completed);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
-                    Uri URL = urlAddress.StartsWith("http://", StringComparison.OrdinalIgnoreCase)
+                    Uri URL = urlAddress.StartsWith("https://", StringComparison.OrdinalIgnoreCase)
                         ? new Uri(urlAddress)
-                        : new Uri("http://" + urlAddress);
+                        : new Uri("https://" + urlAddress);
                     sw.Start();
                     try
                     {
@@ -97,6 +98,11 @@ namespace DalveZa
 
         private void ProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new DownloadProgressChangedEventHandler(ProgressChanged), sender, e);
+                return;
+            }
             progBar.Value = e.ProgressPercentage;
             this.Text = "Updater " + e.ProgressPercentage.ToString() + "%";
             SetLabel(line1, String.Format("{0} MB's / {1} MB's",
@@ -106,6 +112,11 @@ namespace DalveZa
         
         private void Completed(object sender, AsyncCompletedEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new AsyncCompletedEventHandler(Completed), sender, e);
+                return;
+            }
             sw.Reset();
             if (e.Cancelled == true)
             {
@@ -114,9 +125,10 @@ namespace DalveZa
             else
             {
                 // A failed download leaves no file behind, so reading it reports the error.
-                if (e.Error != null)
+                downFailed = e.Error != null;
+                if (downFailed)
                     File.Delete(tempDownloadFolder + downloadFile);
-                SetLabel(line2, "Download complete.");
+                SetLabel(line2, downFailed ? "Download failed: " + e.Error.Message : "Download complete.");
                 downComplete = true;
                 this.Text = "Updater";
             }
@@ -133,7 +145,7 @@ namespace DalveZa
                     for (int c = 0; c < splitfile.Count() - 1; c++)
                     {
                         //Download files
-                        URL = "http://updates.example/files/";
+                        URL = "https://updates.example/files/";
                         downloadFile = splitfile[c].ToString();
 
                         //delete origional
@@ -173,6 +185,8 @@ namespace DalveZa
                             System.Windows.Forms.Application.DoEvents();
                         }
 
+                        if (downFailed)
+                            return false;
                         SetLabel(line2, "Replaced " + splitfile[c + 1].ToString());
                         System.IO.File.Copy(tempDownloadFolder + splitfile[c], splitfile[c + 1].ToString(), true);
                         for (int sleepCount = 0; sleepCount < 10; sleepCount++)
@@ -198,7 +212,7 @@ namespace DalveZa
             //====================================== GET VERSION CHECK FILE ==================
 
             downComplete = false;
-            URL = "http://updates.example/";
+            URL = "https://updates.example/";
             downloadFile = "update.xml";
             string ddf = tempDownloadFolder + downloadFile;
 
@@ -434,6 +448,7 @@ namespace DalveZa
                     }
                     catch (Exception ex)
                     {
+                        throw;
                     }
                     streamFile.Close();
                 }

@@ -108,6 +108,7 @@ namespace BelleTia.Tests
             {
                 logView log = Ui.Find<logView>(form, "logView1");
                 log.AddLogEvent("front door", 12);
+                log.AddLogEvent("front door", 12);
                 log.AddLogEvent("short", 13);
                 log.AddLogEvent("clip.mp4 to server", 99);
                 List<string> rows = Ui.Log(form);
@@ -124,6 +125,7 @@ namespace BelleTia.Tests
                 string html = File.ReadAllText(saved);
                 Assert.Contains("<font color=\"blue\">\nMotion - front door  ( ", html);
                 Assert.Contains("Started - BelleTia started\n", html);
+                Assert.Equal(html.Split(new[] { "<font" }, StringSplitOptions.None).Length, html.Split(new[] { "</font>" }, StringSplitOptions.None).Length);
 
                 Ui.Find<Button>(form, "butClear").PerformClick();
                 Assert.Empty(Ui.Log(form));

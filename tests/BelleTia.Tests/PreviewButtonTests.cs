@@ -150,6 +150,13 @@ namespace BelleTia.Tests
                 };
                 Ui.Press(tile, SaveX, SaveY);
                 Assert.Equal(File.ReadAllBytes(clip), File.ReadAllBytes(target));
+                dialogs.Dispose();
+
+                // Accepting the offered name, the clip itself, leaves the clip as it is.
+                byte[] before = File.ReadAllBytes(clip);
+                using (new Dialogs { Reply = DialogResult.Yes, OnDialog = dialog => ((Button)Ui.Get(save, "openSaveButton")).PerformClick() })
+                    Ui.Press(tile, SaveX, SaveY);
+                Assert.Equal(before, File.ReadAllBytes(clip));
             }
         }
 
