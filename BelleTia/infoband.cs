@@ -17,7 +17,7 @@ namespace BelleTia
                 picMail.BackgroundImage = Properties.Resources.mail;
                 picMail.Invalidate();
                 // Resetting the count extends the lit period if tmrMail is already running.
-                tmrM = 0;
+                mailTicks = 0;
             }
             else
             {
@@ -32,7 +32,7 @@ namespace BelleTia
             {
                 picRecord.BackgroundImage = Properties.Resources.roll;
                 picRecord.Invalidate();
-                tmrR = 0;
+                recordTicks = 0;
             }
             else
             {
@@ -47,7 +47,7 @@ namespace BelleTia
             {
                 picSMS.BackgroundImage = Properties.Resources.shi;
                 picSMS.Invalidate();
-                tmrS = 0;
+                smsTicks = 0;
             }
             else
             {
@@ -65,7 +65,7 @@ namespace BelleTia
             {
                 picAlert.BackgroundImage = Properties.Resources.alert;
                 picAlert.Invalidate();
-                tmrA = 0;
+                alertTicks = 0;
                 tmrAlert.Enabled = true;
             }
             else
@@ -81,7 +81,7 @@ namespace BelleTia
             {
                 picMotion.BackgroundImage = Properties.Resources.motion;
                 picMotion.Invalidate();
-                tmrMo = 0;
+                motionTicks = 0;
             }
             else
             {
@@ -96,7 +96,7 @@ namespace BelleTia
             {
                 picFtp.BackgroundImage = Properties.Resources.ftp;
                 picFtp.Invalidate();
-                tmrF = 0;
+                ftpTicks = 0;
             }
             else
             {
@@ -123,7 +123,7 @@ namespace BelleTia
             lblTime.Top = lblHint.Top;
         }
 
-        private int tmrR = 0;
+        private int recordTicks = 0;
         private void tmrReset_Tick(object sender, EventArgs e)
         {
             // Stop first so this handler runs only once, 3000 ms after Load.
@@ -149,89 +149,89 @@ namespace BelleTia
             tmrReset.Start();
         }
 
-        int tmrA = 0;
+        int alertTicks = 0;
         /// <summary>
         /// The counter reaches 2 on the second tick, about 2 s at 1000 ms. A new showAlert(true)
         /// resets it to 0 and restarts the countdown.
         /// </summary>
         private void tmrAlert_Tick(object sender, EventArgs e)
         {
-            tmrA++;
-            if (tmrA == 2)
+            alertTicks++;
+            if (alertTicks == 2)
             {
                 tmrAlert.Enabled = false;
                 showAlert(false);
-                tmrA = 0;
+                alertTicks = 0;
             }
         }
 
-        int tmrM = 0;
+        int mailTicks = 0;
         /// <summary>
         /// Greys the icon after two ticks and clears MainForm.bShowRecord. Unlike the alert, this
         /// timer is not started by showRecord.
         /// </summary>
         private void tmrRecord_Tick(object sender, EventArgs e)
         {
-            tmrR++;
-            if (tmrR == 2)
+            recordTicks++;
+            if (recordTicks == 2)
             {
                 tmrRecord.Enabled = false;
                 showRecord(false);
-                tmrR = 0;
+                recordTicks = 0;
                 MainForm.bShowRecord = false;
             }
         }
 
         private void tmrMail_Tick(object sender, EventArgs e)
         {
-            tmrM++;
-            if (tmrM == 2)
+            mailTicks++;
+            if (mailTicks == 2)
             {
                 tmrMail.Enabled = false;
                 showMail(false);
-                tmrM = 0;
+                mailTicks = 0;
                 MainForm.bShowMail = false;
             }
         }
 
-        int tmrF = 0;
+        int ftpTicks = 0;
         private void tmrFtp_Tick(object sender, EventArgs e)
         {
-            tmrF++;
-            if (tmrF == 2)
+            ftpTicks++;
+            if (ftpTicks == 2)
             {
                 tmrFtp.Enabled = false;
                 showFtp(false);
-                tmrF = 0;
+                ftpTicks = 0;
                 MainForm.bShowFTP = false;
             }
         }
 
-        int tmrS = 0;
+        int smsTicks = 0;
         private void tmrSms_Tick(object sender, EventArgs e)
         {
-            tmrS++;
-            if (tmrS == 2)
+            smsTicks++;
+            if (smsTicks == 2)
             {
                 tmrSms.Enabled = false;
                 showSMS(false);
-                tmrS = 0;
+                smsTicks = 0;
                 MainForm.bShowSMS = false;
             }
         }
 
-        int tmrMo = 0;
+        int motionTicks = 0;
         /// <summary>
         /// This timer runs at 500 ms, so motion clears after about 1 s, not 2 s.
         /// </summary>
         private void tmrMotion_Tick(object sender, EventArgs e)
         {
-            tmrMo++;
-            if (tmrMo == 2)
+            motionTicks++;
+            if (motionTicks == 2)
             {
                 tmrMotion.Enabled = false;
                 showMotion(false);
-                tmrMo = 0;
+                motionTicks = 0;
                 MainForm.bShowMotion = false;
             }
         }
@@ -313,15 +313,13 @@ namespace BelleTia
         /// <summary>
         /// Set when the control is constructed, so uptime includes the start-up pause.
         /// </summary>
-        DateTime dateOne = DateTime.Now;
+        DateTime startTime = DateTime.Now;
 
         private void tmrUptime_Tick(object sender, EventArgs e)
         {
-            DateTime DateTwo = DateTime.Now;
-            TimeSpan TimeDif = DateTwo.Subtract(dateOne);
+            TimeSpan uptime = DateTime.Now.Subtract(startTime);
             // For example, 90061 s gives "1 Days 1 Hr 1 Min 1 Seconds".
-            string sUptime = string.Format("{0} Days {1} Hr {2} Min {3} Seconds", TimeDif.Days, TimeDif.Hours, TimeDif.Minutes, TimeDif.Seconds);
-            lblTime.Text = sUptime.ToString();
+            lblTime.Text = string.Format("{0} Days {1} Hr {2} Min {3} Seconds", uptime.Days, uptime.Hours, uptime.Minutes, uptime.Seconds);
         }
     }
 }
