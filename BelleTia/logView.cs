@@ -57,8 +57,8 @@ namespace BelleTia
 			{
 				string current = "";
 				string prev = "";
-				int xInt = 6;
-				string strItem = "BelleTia";
+				int imageIndex = 6;
+				string typeName = "BelleTia";
 
 				// InvariantCulture keeps day and month names in English whatever the user's
 				// locale.
@@ -68,76 +68,76 @@ namespace BelleTia
 				switch (type)
 				{
 					case 10 :
-						xInt = 0;
-						strItem = "Recording";
+						imageIndex = 0;
+						typeName = "Recording";
 						break;
 					case 11 :
-						xInt = 1;
-						strItem = "Alert";
+						imageIndex = 1;
+						typeName = "Alert";
 						break;
 					case 12 :
-						xInt = 2;
-						strItem = "Motion";
+						imageIndex = 2;
+						typeName = "Motion";
 						break;
 					case 13 :
-						xInt = 3;
-						strItem = "Email Sent";
+						imageIndex = 3;
+						typeName = "Email Sent";
 						break;
 					case 14 :
-						xInt = 4;
-						strItem = "FTP Uploaded";
+						imageIndex = 4;
+						typeName = "FTP Uploaded";
 						break;
 					case 15 :
-						xInt = 5;
-						strItem = "SMS Message";
+						imageIndex = 5;
+						typeName = "SMS Message";
 						break;
 					case 16 :
-						xInt = 7;
-						strItem = "Camera Down";
+						imageIndex = 7;
+						typeName = "Camera Down";
 						break;
 					case 17 :
-						xInt = 7;
-						strItem = "No Space";
+						imageIndex = 7;
+						typeName = "No Space";
 						break;
 					case 18 :
-						xInt = 12;
-						strItem = "Disabled";
+						imageIndex = 12;
+						typeName = "Disabled";
 						break;
 					case 19 :
-						xInt = 13;
-						strItem = "Enabled";
+						imageIndex = 13;
+						typeName = "Enabled";
 						break;
 					case 20 :
-						xInt = 9;
-						strItem = "Recording Stopped";
+						imageIndex = 9;
+						typeName = "Recording Stopped";
 						break;
 					case 21 :
-						xInt = 10;
-						strItem = "Server Error";
+						imageIndex = 10;
+						typeName = "Server Error";
 						break;
 					case 22 :
-						xInt = 11;
-						strItem = "Started";
+						imageIndex = 11;
+						typeName = "Started";
 						break;
 					case 23 :
-						xInt = 6;
-						strItem = "Storage Management Ran";
+						imageIndex = 6;
+						typeName = "Storage Management Ran";
 						break;
 					case 24 :
-						xInt = 6;
-						strItem = "Started";
+						imageIndex = 6;
+						typeName = "Started";
 						break;
 					case 25 :
-						xInt = 11;
-						strItem = "Logged Out";
+						imageIndex = 11;
+						typeName = "Logged Out";
 						break;
 					case 26 :
-						xInt = 11;
-						strItem = "Logged In";
+						imageIndex = 11;
+						typeName = "Logged In";
 						break;
 					case 27 :
-						xInt = 10;
-						strItem = "Lost Connection";
+						imageIndex = 10;
+						typeName = "Lost Connection";
 						break;
 				}
 
@@ -165,18 +165,18 @@ namespace BelleTia
 
 					if (current != prev)
 					{
-						string[] rr = {strItem.ToString(), item.ToString(), time.ToString()};
-						ListViewItem urr = new ListViewItem(rr);
-						urr.ImageIndex = xInt;
-						listLog.Items.Insert(0, urr);	
+						string[] columns = {typeName, item, time};
+						ListViewItem row = new ListViewItem(columns);
+						row.ImageIndex = imageIndex;
+						listLog.Items.Insert(0, row);	
 					}
 				}
 				else
 				{
-					string[] rr = {strItem.ToString(), item.ToString()};
-					ListViewItem urr = new ListViewItem(rr);	
-					urr.ImageIndex = xInt;
-					listLog.Items.Add(urr);
+					string[] columns = {typeName, item};
+					ListViewItem row = new ListViewItem(columns);	
+					row.ImageIndex = imageIndex;
+					listLog.Items.Add(row);
 				}
 			}
 			catch {}
@@ -202,7 +202,7 @@ namespace BelleTia
 		{
 			string time = "{0:dddd, MMM d yyyy h:mm:ss tt}";
 			time = string.Format(System.Globalization.CultureInfo.InvariantCulture, time, DateTime.Now);
-			lblCurTime.Text = time.ToString();
+			lblCurTime.Text = time;
 		}
 
 		/// <summary>
@@ -212,7 +212,7 @@ namespace BelleTia
 		private void butSave_Click(object sender, System.EventArgs e)
 		{
 			DateTime dNow = DateTime.Now;
-			string Myear = string.Format("{0}-{1}-{2}_{3}-{4}-{5}", 
+			string stamp = string.Format("{0}-{1}-{2}_{3}-{4}-{5}", 
 				dNow.Year,
 				Helper.ZeroPad(dNow.Month), 
 				Helper.ZeroPad(dNow.Day),
@@ -220,7 +220,7 @@ namespace BelleTia
 				Helper.ZeroPad(dNow.Minute),
 				Helper.ZeroPad(dNow.Second));
 			
-			string strFilename = "logs/" + Myear + ".htm";
+			string strFilename = "logs/" + stamp + ".htm";
 
 			string largeLine = "<html>\n";
 			largeLine += "<body>\n";
@@ -230,7 +230,7 @@ namespace BelleTia
 			largeLine += "<b> *** BelleTia Status Log ***</b>\n\n";
 			largeLine += "</td>\n";
 			largeLine += "</tr>\n";
-			int newGreen = -1;
+			int found = -1;
 			
 			StreamWriter strWriter = new StreamWriter(strFilename);
 			
@@ -239,34 +239,34 @@ namespace BelleTia
 				largeLine += "<tr>\n";
 				largeLine += "<td>\n";
 				int rowStart = largeLine.Length;
-				newGreen = item.ToString().IndexOf("Alert");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Alert");
+					if (found > -1)
 						largeLine += "<font color=\"red\">\n";
-				newGreen = item.ToString().IndexOf("Storage Management");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Storage Management");
+					if (found > -1)
 						largeLine += "<font color=\"green\">\n";
 				// "Recording Stopped" also contains "Recording", so both font tags open. The later
 				// orange tag is innermost and wins.
-				newGreen = item.ToString().IndexOf("Recording");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Recording");
+					if (found > -1)
 						largeLine += "<font color=\"blue\">\n";
-				newGreen = item.ToString().IndexOf("Email Sent");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Email Sent");
+					if (found > -1)
 						largeLine += "<font color=\"blue\">\n";
-				newGreen = item.ToString().IndexOf("Recording Stopped");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Recording Stopped");
+					if (found > -1)
 						largeLine += "<font color=\"orange\">\n";
-				newGreen = item.ToString().IndexOf("Motion");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Motion");
+					if (found > -1)
 						largeLine += "<font color=\"blue\">\n";
-				newGreen = item.ToString().IndexOf("FTP Uploaded");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("FTP Uploaded");
+					if (found > -1)
 						largeLine += "<font color=\"blue\">\n";
-				newGreen = item.ToString().IndexOf("Enabled");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Enabled");
+					if (found > -1)
 						largeLine += "<font color=\"green\">\n";
-				newGreen = item.ToString().IndexOf("Disabled");
-					if (newGreen > -1)
+				found = item.ToString().IndexOf("Disabled");
+					if (found > -1)
 						largeLine += "<font color=\"gray\">\n";
 				// How many font tags this row opened, to close each after its text.
 				int fonts = largeLine.Substring(rowStart).Split(new string[] { "<font" }, StringSplitOptions.None).Length - 1;
@@ -276,18 +276,18 @@ namespace BelleTia
 				string showTime = "";
 				try
 				{
-					showTime = "  ( " + item.SubItems[2].Text.ToString() + " )";
-					largeLine += item.SubItems[0].Text.ToString() +
+					showTime = "  ( " + item.SubItems[2].Text + " )";
+					largeLine += item.SubItems[0].Text +
 						" - " +
-						item.SubItems[1].Text.ToString() + 
-						showTime.ToString() + 
+						item.SubItems[1].Text + 
+						showTime + 
 						"\n";
 				}
 				catch
 				{
-					largeLine += item.SubItems[0].Text.ToString() +
+					largeLine += item.SubItems[0].Text +
 						" - " +
-						item.SubItems[1].Text.ToString() + 
+						item.SubItems[1].Text + 
 						"\n";
 				}
 				
@@ -300,7 +300,7 @@ namespace BelleTia
 			largeLine += "</table>\n";
 			largeLine += "</body>\n"; 
 			largeLine += "</html>\n";
-			strWriter.WriteLine(largeLine.ToString());
+			strWriter.WriteLine(largeLine);
 			strWriter.Close();
 			MessageBox.Show("Status log has been saved with todays date!");
 		}
