@@ -30,9 +30,9 @@ namespace BelleTia {
         /// Set only in Load, and only when DEFFTP_Tested reads "yes". While false, the FTP label
         /// shows a setup warning instead of uploading.
         /// </summary>
-        private bool b_Ftp = false;
+        private bool ftpTested = false;
 
-         RegistryKey rkAp;
+         RegistryKey rkApp;
         private IContainer components;
         private PreviewBox preBox;
         private SaveFileDialog saveFile;
@@ -80,8 +80,6 @@ namespace BelleTia {
                 using (FileStream stream = File.Open(thumb, FileMode.Open, FileAccess.Read))
                 using (System.Drawing.Image image = System.Drawing.Image.FromStream(stream)) {
                     preBox.Image = new Bitmap(image);
-
-                    stream.Close();
                 }
 
                 preBox.Duration = Duration;
@@ -97,13 +95,13 @@ namespace BelleTia {
                 preBox.Height = this.Height-8;
                 preBox.Width = 90;
 
-                // A missing key throws into the empty catch below, leaving b_Ftp false.
-                rkAp = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\belletia", true);
-                string _Ftp = (string)rkAp.GetValue("DEFFTP_Tested");
-                if (_Ftp == "yes") {
-                    b_Ftp = true;
+                // A missing key throws into the empty catch below, leaving ftpTested false.
+                rkApp = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\belletia", true);
+                string tested = (string)rkApp.GetValue("DEFFTP_Tested");
+                if (tested == "yes") {
+                    ftpTested = true;
                 }
-                rkAp.Close();
+                rkApp.Close();
 
 
 
@@ -122,13 +120,13 @@ namespace BelleTia {
 
         protected override void OnPaint(PaintEventArgs pe) {
             base.OnPaint(pe);
-            SolidBrush drawBrush = new SolidBrush(Color.Black);
-            SolidBrush drawBrush1 = new SolidBrush(Color.Brown);
-            SolidBrush drawBrush2 = new SolidBrush(Color.White);
+            SolidBrush blackBrush = new SolidBrush(Color.Black);
+            SolidBrush brownBrush = new SolidBrush(Color.Brown);
+            SolidBrush whiteBrush = new SolidBrush(Color.White);
             Pen blkPen = Pens.Black;
-            SolidBrush drawBrush3 = new SolidBrush(Color.FromArgb(200, 10, 10, 10));
+            SolidBrush darkBrush = new SolidBrush(Color.FromArgb(200, 10, 10, 10));
             Color dkColor = Color.FromArgb(55, 78, 78, 78);
-            SolidBrush drawBrush4 = new SolidBrush(dkColor);
+            SolidBrush panelBrush = new SolidBrush(dkColor);
 
             Graphics g = pe.Graphics;
             int bw = 2;
@@ -148,11 +146,11 @@ namespace BelleTia {
                 Color.Black, lw, ButtonBorderStyle.Inset,
                 Color.Black, lw, ButtonBorderStyle.Inset);
 
-            g.DrawString("Date:", MainForm.Buttonfont, drawBrush1, preBox.Right + 2, 2);
+            g.DrawString("Date:", MainForm.Buttonfont, brownBrush, preBox.Right + 2, 2);
 
-            g.DrawString(CreatedDate.ToString(), MainForm.Drawfont, drawBrush, preBox.Right + 4, 16);
+            g.DrawString(CreatedDate.ToString(), MainForm.Drawfont, blackBrush, preBox.Right + 4, 16);
 
-            g.DrawString("Length:", MainForm.Buttonfont, drawBrush1, preBox.Right + 2, 28);
+            g.DrawString("Length:", MainForm.Buttonfont, brownBrush, preBox.Right + 2, 28);
 
             g.DrawRectangle(blkPen, 3, 3, 92, this.Height-6);
 
@@ -160,26 +158,26 @@ namespace BelleTia {
             // Panel behind the Play, Save and FTP labels. It starts 4 px right of the picture and
             // covers the bottom 30 px.
             g.DrawRectangle(blkPen, preBox.Right+4, this.Height - 33, this.Width-(preBox.Right+8), 30);
-            g.FillRectangle(drawBrush4, preBox.Right+5, this.Height - 32, this.Width - (preBox.Right+9), 29);
+            g.FillRectangle(panelBrush, preBox.Right+5, this.Height - 32, this.Width - (preBox.Right+9), 29);
 
-            g.DrawString(RecordTime(Duration), MainForm.Drawfont, drawBrush, preBox.Right + 55, 30);
+            g.DrawString(RecordTime(Duration), MainForm.Drawfont, blackBrush, preBox.Right + 55, 30);
 
             // Each label is drawn twice, black then white one pixel up and left, giving a shadowed
             // look.
-            g.DrawString("Play", MainForm.Buttonfont, drawBrush, preBox.Right + 8, Height - 33);
-            g.DrawString("Play", MainForm.Buttonfont, drawBrush2, preBox.Right + 7, Height - 34);
+            g.DrawString("Play", MainForm.Buttonfont, blackBrush, preBox.Right + 8, Height - 33);
+            g.DrawString("Play", MainForm.Buttonfont, whiteBrush, preBox.Right + 7, Height - 34);
 
-            g.DrawString("Save", MainForm.Buttonfont, drawBrush, preBox.Right + 8, Height - 19);
-            g.DrawString("Save", MainForm.Buttonfont, drawBrush2, preBox.Right + 7, Height - 20);
+            g.DrawString("Save", MainForm.Buttonfont, blackBrush, preBox.Right + 8, Height - 19);
+            g.DrawString("Save", MainForm.Buttonfont, whiteBrush, preBox.Right + 7, Height - 20);
 
-            g.DrawString("FTP", MainForm.Buttonfont, drawBrush, preBox.Right + 62, Height - 33);
-            g.DrawString("FTP", MainForm.Buttonfont, drawBrush2, preBox.Right + 60, Height - 34);
+            g.DrawString("FTP", MainForm.Buttonfont, blackBrush, preBox.Right + 62, Height - 33);
+            g.DrawString("FTP", MainForm.Buttonfont, whiteBrush, preBox.Right + 60, Height - 34);
 
-            drawBrush.Dispose();
-            drawBrush1.Dispose();
-            drawBrush2.Dispose();
-            drawBrush3.Dispose();
-            drawBrush4.Dispose();
+            blackBrush.Dispose();
+            brownBrush.Dispose();
+            whiteBrush.Dispose();
+            darkBrush.Dispose();
+            panelBrush.Dispose();
         }
 
         /// <summary>
@@ -249,7 +247,7 @@ namespace BelleTia {
                             if (e.Location.Y > t) {
                                 if (e.Location.Y < t + 18) {
 
-                                    if (this.b_Ftp) {
+                                    if (this.ftpTested) {
 
                                         string title = "FTP File";
 
@@ -364,19 +362,19 @@ namespace BelleTia {
         private void FtpFile() {
   
 
-            rkAp = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\belletia", true);
-            string host = (string)rkAp.GetValue("DEFFTP_Host");
-            string user = (string)rkAp.GetValue("DEFFTP_User");
-            string pass = (string)rkAp.GetValue("DEFFTP_Pass");
+            rkApp = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\belletia", true);
+            string host = (string)rkApp.GetValue("DEFFTP_Host");
+            string user = (string)rkApp.GetValue("DEFFTP_User");
+            string pass = (string)rkApp.GetValue("DEFFTP_Pass");
             bool pasv = false;
 
-            string _pasv = (string)rkAp.GetValue("DEFFTP_Passive");
-            if (_pasv == "yes") {
+            string passive = (string)rkApp.GetValue("DEFFTP_Passive");
+            if (passive == "yes") {
                 pasv = true;
             }
             // The cast requires DEFFTP_Port to be stored as a DWORD. A missing value throws here.
-            int port = (int)rkAp.GetValue("DEFFTP_Port");
-            rkAp.Close();
+            int port = (int)rkApp.GetValue("DEFFTP_Port");
+            rkApp.Close();
 
 
 
