@@ -27,7 +27,7 @@ namespace BelleTia
         {
             InitializeComponent();
             // Shows the same computer name that is later sent with the registration request.
-            lblComp.Text = SystemInformation.ComputerName.ToString();
+            lblComp.Text = SystemInformation.ComputerName;
         }
 
         protected override void Dispose(bool disposing)
@@ -203,15 +203,15 @@ namespace BelleTia
                 return;
             }
             httpCom httpcom = new httpCom();
-            bool sent = httpcom.sendString("&action=register&machine=" + SystemInformation.ComputerName.ToString().Trim() + "&email=" + sEmail + "&attempt=" + sCode);
+            bool sent = httpcom.sendString("&action=register&machine=" + SystemInformation.ComputerName.Trim() + "&email=" + sEmail + "&attempt=" + sCode);
             // When sending fails, nothing is shown and the dialog stays open for another try.
             if (sent) 
             {
-                if (httpcom.httpReturned().ToString() == "REGISTERPASS")
+                if (httpcom.httpReturned() == "REGISTERPASS")
                 {
                     MessageBox.Show("Registered: " + httpcom.httpReturned());
                 }
-                if (httpcom.httpReturned().ToString() == "REGISTERFAILED")
+                if (httpcom.httpReturned() == "REGISTERFAILED")
                 {
                     MessageBox.Show("Registered: " + httpcom.httpReturned());
                 }
