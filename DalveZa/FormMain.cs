@@ -81,13 +81,13 @@ namespace DalveZa
             {
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(Completed);
                 webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ProgressChanged);
-                    Uri URL = urlAddress.StartsWith("https://", StringComparison.OrdinalIgnoreCase)
+                    Uri uri = urlAddress.StartsWith("https://", StringComparison.OrdinalIgnoreCase)
                         ? new Uri(urlAddress)
                         : new Uri("https://" + urlAddress);
                     sw.Start();
                     try
                     {
-                        webClient.DownloadFileAsync(URL, location);
+                        webClient.DownloadFileAsync(uri, location);
                     }
                     catch (System.Exception ex)
                     {
@@ -146,23 +146,23 @@ namespace DalveZa
                     {
                         //Download files
                         URL = "https://updates.example/files/";
-                        downloadFile = splitfile[c].ToString();
+                        downloadFile = splitfile[c];
 
                         //delete origional
                         SetLabel(line1, "Please Wait...");
-                        SetLabel(line2, "Deleting " + splitfile[c].ToString());
+                        SetLabel(line2, "Deleting " + splitfile[c]);
                         for (int sleepCount = 0; sleepCount < 10; sleepCount++)
                         {
                             System.Threading.Thread.Sleep(100);
                             System.Windows.Forms.Application.DoEvents();
                         }
 
-                        if (System.IO.File.Exists(splitfile[c + 1].ToString()))
+                        if (System.IO.File.Exists(splitfile[c + 1]))
                         {
-                            System.IO.File.Delete(splitfile[c + 1].ToString());
+                            System.IO.File.Delete(splitfile[c + 1]);
                         }
 
-                        SetLabel(line2, "Removed " + splitfile[c + 1].ToString());
+                        SetLabel(line2, "Removed " + splitfile[c + 1]);
                         for (int sleepCount = 0; sleepCount < 10; sleepCount++)
                         {
                             System.Threading.Thread.Sleep(100);
@@ -171,8 +171,8 @@ namespace DalveZa
 
                         //download replacement
                         downComplete = false;
-                        SetLabel(line2, "Downloading " + splitfile[c].ToString());
-                        DownloadFile(URL + downloadFile, tempDownloadFolder + splitfile[c].ToString());
+                        SetLabel(line2, "Downloading " + splitfile[c]);
+                        DownloadFile(URL + downloadFile, tempDownloadFolder + splitfile[c]);
                         while (downComplete == false)
                         {
                             System.Threading.Thread.Sleep(100);
@@ -187,17 +187,17 @@ namespace DalveZa
 
                         if (downFailed)
                             return false;
-                        SetLabel(line2, "Replaced " + splitfile[c + 1].ToString());
-                        System.IO.File.Copy(tempDownloadFolder + splitfile[c], splitfile[c + 1].ToString(), true);
+                        SetLabel(line2, "Replaced " + splitfile[c + 1]);
+                        System.IO.File.Copy(tempDownloadFolder + splitfile[c], splitfile[c + 1], true);
                         for (int sleepCount = 0; sleepCount < 10; sleepCount++)
                         {
                             System.Threading.Thread.Sleep(100);
                             System.Windows.Forms.Application.DoEvents();
                         }
 
-                        if (System.IO.File.Exists(tempDownloadFolder + splitfile[c].ToString()))
+                        if (System.IO.File.Exists(tempDownloadFolder + splitfile[c]))
                         {
-                            System.IO.File.Delete(tempDownloadFolder + splitfile[c].ToString());
+                            System.IO.File.Delete(tempDownloadFolder + splitfile[c]);
                         }
                     }
                 }
@@ -214,7 +214,7 @@ namespace DalveZa
             downComplete = false;
             URL = "https://updates.example/";
             downloadFile = "update.xml";
-            string ddf = tempDownloadFolder + downloadFile;
+            string updateFile = tempDownloadFolder + downloadFile;
 
             SetLabel(line1, "Please Wait...");
             SetLabel(line2, "Checking for update...");
@@ -226,7 +226,7 @@ namespace DalveZa
 
             try
             {
-                DownloadFile(URL + downloadFile, ddf);
+                DownloadFile(URL + downloadFile, updateFile);
 
                 //Now wait until downloading complete
                 while (downComplete == false)
@@ -253,7 +253,7 @@ namespace DalveZa
                     System.Windows.Forms.Application.DoEvents();
                 }
 
-                LoadList(ddf);
+                LoadList(updateFile);
 
                 //Now wait until processing complete
                 while (bProcessing == true)
@@ -269,7 +269,7 @@ namespace DalveZa
                     version = version.Replace(Environment.NewLine, "");
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 SetLabel(line2, "Error reading version text file, try again later.");
                 for (int sleepCount = 0; sleepCount < 30; sleepCount++)
@@ -378,8 +378,8 @@ namespace DalveZa
                 }
 
 
-                Process[] processesd = Process.GetProcessesByName("BelleTia");
-                foreach (Process process in processesd)
+                Process[] belleTiaProcesses = Process.GetProcessesByName("BelleTia");
+                foreach (Process process in belleTiaProcesses)
                 {
                     SetLabel(line2, "Closing BelleTia...");
                     process.Kill();
@@ -434,28 +434,21 @@ namespace DalveZa
         {
             try
             {
-                XmlSerializer _xmlSerializer = new XmlSerializer(typeof(configuration));
+                XmlSerializer serializer = new XmlSerializer(typeof(configuration));
                 using (FileStream streamFile = new FileStream(path, FileMode.Open))
                 {
-                    try
+                    using (TextReader txtStream = new StreamReader(streamFile))
                     {
-                        using (TextReader txtStream = new StreamReader(streamFile))
-                        {
-                            streamFile.Position = 0;
-                            _conf = (configuration)_xmlSerializer.Deserialize(txtStream);
-                            txtStream.Close();
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        throw;
+                        streamFile.Position = 0;
+                        _conf = (configuration)serializer.Deserialize(txtStream);
+                        txtStream.Close();
                     }
                     streamFile.Close();
                 }
 
                 bProcessing = false;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 bProcessing = false;
                 SetLabel(line1, "Error reading version text file, try again later.");
@@ -471,7 +464,7 @@ namespace DalveZa
         private void label1_Paint(object sender, PaintEventArgs e)
         {
             base.OnPaint(e);
-            TextRenderer.DrawText(e.Graphics, this.Text.ToString(), this.Font, this.ClientRectangle,
+            TextRenderer.DrawText(e.Graphics, this.Text, this.Font, this.ClientRectangle,
             this.ForeColor);
         }
     }
